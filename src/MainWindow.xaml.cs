@@ -22,6 +22,7 @@ namespace FisListConverter
         void window_loaded(object sender, EventArgs e)
         {
             InfoTextBlock.Text = Strings.InfoText;
+            textBlock.Text = Strings.FooterText;
             this.Title = Strings.WindowTitle;
         }
         void title_loaded(object sender, RoutedEventArgs e)

@@ -19,13 +19,13 @@ namespace FisListConverter
         {
             InitializeComponent();
         }
-        void window_loaded(object sender, EventArgs e)
+        void window_initialized(object sender, EventArgs e)
         {
             InfoTextBlock.Text = Strings.InfoText;
             textBlock.Text = Strings.FooterText;
             this.Title = Strings.WindowTitle;
         }
-        void title_loaded(object sender, RoutedEventArgs e)
+        void window_loaded(object sender, RoutedEventArgs e)
         {
             string[] s = (Application.Current as App).InputFiles;
             // Files given on the command line are processed at load and the window then closes
@@ -54,7 +54,7 @@ namespace FisListConverter
             MessageBox.Show(string.Format(Strings.ResultMessage, count.ToString()), Strings.ResultTitle, MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
-        void link(object send, MouseButtonEventArgs e)
+        void link(object sender, MouseButtonEventArgs e)
         {
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://github.com/ValreNix/FisListConverter/releases") { UseShellExecute = true });
         }

@@ -33,8 +33,7 @@ namespace FisListConverter
                             d[5] = "BUD";
                             count++;
                         }
-                        var g = String.Join("\t", d);
-                        l.Add(g);
+                        l.Add(String.Join("\t", d));
                     }
                 }
                 // All lines were buffered first, so the old entry can be deleted and a fresh one

@@ -1,9 +1,6 @@
 using FisListConverter.Localization;
 using Microsoft.Win32;
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -51,7 +48,7 @@ namespace FisListConverter
         void UpdateFile(string fileName)
         {
             int count = FisList.Update(fileName);
-            MessageBox.Show(string.Format(Strings.ResultMessage, count.ToString()), Strings.ResultTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+            MessageBox.Show(string.Format(Strings.ResultMessage, count), Strings.ResultTitle, MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
         void link(object sender, MouseButtonEventArgs e)

@@ -65,7 +65,7 @@ namespace FisListConverter
         {
             foreach (var s in new[] { Strings.WindowTitle, Strings.InfoText, Strings.FooterText, Strings.ResultTitle })
                 Assert.False(string.IsNullOrWhiteSpace(s));
-            Assert.Contains("42", string.Format(Strings.ResultMessage, 42.ToString()));
+            Assert.Contains("42", string.Format(Strings.ResultMessage, 42));
         }
     }
 }
